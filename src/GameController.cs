@@ -209,6 +209,51 @@ public partial class GameController : MonoBehaviour {
 		gemCountContainer.SetActive(false);
 	}
 	
+	/// <summary>
+	/// The menu's way back in: what FadeMenuBtnsOutFinished hid comes back, the logo and gem count
+	/// slide in and the buttons fade in; then the play area takes taps again.
+	/// </summary>
+	IEnumerator FadeMenuBtnsIn() {
+		for(int i = 0; i < menuBtns.Length; i++) {
+			menuBtns[i].gameObject.SetActive(true);
+			menuMainBtns[i].gameObject.SetActive(true);
+		}
+		volumeMainGO.gameObject.SetActive(true);
+		volumeGO.gameObject.SetActive(volumeOn);
+		infoSprite.gameObject.SetActive(true);
+		logoGO.SetActive(true);
+		gemCountContainer.SetActive(true);
+		tapToPlayGO.SetActive(true);
+		logoGO.transform.DOMoveY(4, 0.5f, false).SetEase(Ease.OutQuint);
+		gemCountContainer.transform.DOMoveY(-5, 0.5f, false).SetEase(Ease.OutQuint);
+		FadeMenuSprites(0, 1);
+		yield return new WaitForSeconds(0.5f);
+		startGameCollider.SetActive(true);
+		canStartNewGame = true;
+	}
+	
+	/// <summary>
+	/// The menu's way out while the score label slides in; FadeMenuBtnsOutFinished then hides it.
+	/// </summary>
+	void FadeMenuBtnsOut() {
+		tapToPlayGO.SetActive(false);
+		logoGO.transform.DOMoveY(8, 0.5f, false).SetEase(Ease.InOutQuint);
+		gemCountContainer.transform.DOMoveY(-8, 0.5f, false).SetEase(Ease.InOutQuint);
+		FadeMenuSprites(1, 0);
+	}
+	
+	void FadeMenuSprites(float from, float to) {
+		SpriteRenderer[] sprites = new SpriteRenderer[] { volumeGO, volumeMainGO, infoSprite };
+		foreach(SpriteRenderer[] group in new SpriteRenderer[][] { menuBtns, menuMainBtns, sprites }) {
+			foreach(SpriteRenderer sprite in group) {
+				Color color = sprite.color;
+				color.a = from;
+				sprite.color = color;
+				sprite.DOFade(to, 0.5f);
+			}
+		}
+	}
+	
 	IEnumerator IncreaseTimeSpeed() {
 		// Adds 0.005 per step up to 1.3, so about 60 steps. WaitForSeconds uses scaled time, so
 		// each step takes less real time as the game speeds up.
