@@ -27,6 +27,7 @@ public class MobileNativeRateUs {
 	/// <summary>RATED opens the store page, as the native dialog does.</summary>
 	public void Answer(MNDialogResult result) {
 		open = null;
+		Host.Log("dialog: answered " + result);
 		if(result == MNDialogResult.RATED) {
 			Application.OpenURL(Application.platform == RuntimePlatform.Android ? androidUrl : "https://itunes.apple.com/app/id" + appleId);
 		}

@@ -48,8 +48,7 @@ namespace UnityEngine {
 		}
 
 		public static void Destroy(Object obj) {
-			if(obj is GameObject go) go.Remove();
-			else if(obj is Component c) c.gameObject.components.Remove(c);
+			((GameObject)obj).Remove();
 		}
 
 		internal Object Clone() => (Object)MemberwiseClone();
@@ -284,6 +283,7 @@ namespace UnityEngine {
 		static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
 		static Action resets;
 		static int frame;
+		static GameObject pressed, released;
 
 		public static void Log(string text) {
 			log.Add(text);
@@ -335,6 +335,10 @@ namespace UnityEngine {
 		public static void Step() {
 			Time.deltaTime = Time.smoothDeltaTime = Time.timeScale / 60f;
 			Time.time += Time.deltaTime;
+			GameObject down = pressed, up = released;
+			pressed = released = null;
+			if(down != null && down.activeInHierarchy) down.SendMessage("OnMouseDown");
+			if(up != null && up.activeInHierarchy) up.SendMessage("OnMouseUpAsButton");
 			List<MonoBehaviour> scripts = Active.SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList();
 			foreach(MonoBehaviour script in scripts.Where(s => !s.started)) {
 				script.started = true;
@@ -342,7 +346,7 @@ namespace UnityEngine {
 			}
 			foreach(MonoBehaviour script in scripts.Where(s => s.gameObject.activeInHierarchy)) Call(script, "Update");
 			foreach(Routine r in routines.ToArray()) {
-				if(routines.Contains(r) && r.frame < frame && Time.time >= r.wake) Advance(r);
+				if(routines.Contains(r) && (r.frame < frame || r.steps.Current is WaitForEndOfFrame) && Time.time >= r.wake) Advance(r);
 			}
 			DG.Tweening.DOTween.Step(Time.deltaTime);
 			Physics();
@@ -363,10 +367,10 @@ namespace UnityEngine {
 		/// <summary>A press on the object (or on empty screen when null), held 0.1 s, then released over it.</summary>
 		public static void Tap(GameObject go) {
 			Input.mouseDown = true;
-			if(go != null && go.activeInHierarchy) go.SendMessage("OnMouseDown");
+			pressed = go;
 			Step();
 			Run(0.1f);
-			if(go != null && go.activeInHierarchy) go.SendMessage("OnMouseUpAsButton");
+			released = go;
 			Step();
 		}
 

@@ -55,6 +55,7 @@ public class GameTests {
 		Assert.Equal(4, gc.logoGO.transform.position.y, 2);
 		Assert.Equal(1, Host.Find("shop").GetComponent<SpriteRenderer>().color.a, 2);
 		Assert.Contains(gc.bGSprite.sprite, gc.bGSpriteArray);
+		Assert.InRange(Host.Find("tapToPlay").GetComponent<SpriteRenderer>().color.a, 0.01f, 0.99f);
 		foreach(string service in new[] { "billing: connected", "play games: signed in", "analytics", "ads: started" }) Assert.Equal(1, Count(service));
 	}
 
@@ -213,5 +214,220 @@ public class GameTests {
 		Die();
 		Assert.Equal(0, Count("score 260"));
 		Assert.Equal(2, Count("achievement"));
+	}
+
+	void ToggleSound(int times) {
+		for(int i = 0; i < times; i++) Tap("sound");
+	}
+
+	void HighScoreGame() {
+		Tap("play");
+		gc.AddPoints(51);
+		Die();
+	}
+
+	[Fact]
+	public void TheSoundButtonMutesAndSavesItAndAMutedGameStartsMuted() {
+		Launch();
+		Tap("sound");
+		Assert.Equal(0, AudioListener.volume);
+		Assert.Null(Host.Find("volume"));
+		Assert.Equal(0, PlayerPrefs.GetInt("Volume", 1));
+		Tap("sound");
+		Assert.Equal(1, AudioListener.volume);
+		Assert.NotNull(Host.Find("volume"));
+		Launch(() => PlayerPrefs.SetInt("Volume", 0));
+		Assert.Equal(0, AudioListener.volume);
+		Assert.Null(Host.Find("volume"));
+	}
+
+	[Fact]
+	public void SixSoundTogglesThenInfoMakeTheNextScoreScreenHoly() {
+		Launch();
+		ToggleSound(6);
+		Tap("info");
+		Assert.Equal(gc.holyMolySprite, gc.bGSprite.sprite);
+		Host.Run(1);
+		Tap("back");
+		Host.Run(1);
+		Tap("play");
+		Die();
+		Assert.NotNull(Host.Find("holy"));
+		Restart();
+		Tap("play");
+		Die();
+		Assert.Null(Host.Find("holy"));
+	}
+
+	[Fact]
+	public void HolyColoursNeedSixTogglesInsideTwoSeconds() {
+		Launch();
+		ToggleSound(5);
+		Tap("info");
+		Assert.NotEqual(gc.holyMolySprite, gc.bGSprite.sprite);
+		Host.Run(1);
+		Tap("back");
+		Host.Run(1.2f);
+		ToggleSound(6);
+		Host.Run(2);
+		Tap("info");
+		Assert.NotEqual(gc.holyMolySprite, gc.bGSprite.sprite);
+	}
+
+	[Fact]
+	public void TheInfoScreenShowsTheInstructionsAndGoesBack() {
+		Launch();
+		Tap("info");
+		Host.Run(1);
+		Assert.Equal(20, Camera.main.transform.position.y, 2);
+		Assert.StartsWith(Language.Get("INSTRUCTIONS1"), Text("instructions"));
+		Assert.Null(Host.Find("restore"));
+		GameObject.FindGameObjectWithTag("InfoScreen").SendMessage("RestoreIAPBtn");
+		Assert.Equal(1, Count("billing: purchase of pro_version"));
+		Tap("back");
+		Host.Run(1.2f);
+		Assert.Equal(0, Camera.main.transform.position.y, 2);
+		Assert.Null(GameObject.FindGameObjectWithTag("InfoScreen"));
+	}
+
+	[Fact]
+	public void StorePagesAndScoreScreensFollowThePlatform() {
+		Launch();
+		Tap("rate");
+		Tap("info");
+		Host.Run(1);
+		Tap("game1");
+		Application.platform = RuntimePlatform.IPhonePlayer;
+		Tap("game2");
+		Tap("back");
+		Host.Run(1.2f);
+		Tap("rate");
+		Tap("leaderboard");
+		Tap("achievements");
+		Assert.Equal(new[] { "open market://details?id=com.telbetor.triplejump", "open market://details?id=com.telbetor.zigzaggame",
+			"open https://itunes.apple.com/app/idPINBALL_APPLE_APP_ID", "open https://itunes.apple.com/app/idYOUR_APPLE_APP_ID" },
+			Host.log.Where(l => l.StartsWith("open ")));
+		Assert.Equal(1, Count("game center: leaderboards shown"));
+		Assert.Equal(1, Count("game center: achievements shown"));
+	}
+
+	[Fact]
+	public void LeaderboardsAndAchievementsShowWhenSignedInElseSignIn() {
+		Launch();
+		Tap("leaderboard");
+		Tap("achievements");
+		Assert.Equal(1, Count("play games: leaderboard YOUR_LEADERBOARD_ID shown"));
+		Assert.Equal(1, Count("play games: achievements shown"));
+		GooglePlayConnection.state = GPConnectionState.STATE_DISCONNECTED;
+		Tap("leaderboard");
+		Assert.Equal(2, Count("play games: signed in"));
+		Assert.Equal(1, Count("play games: leaderboard"));
+	}
+
+	[Fact]
+	public void TheShopOpensOnceAndSellsBallColoursForGems() {
+		Launch(() => PlayerPrefs.SetInt("GemCount", 15));
+		Tap("shop");
+		Tap("shop");
+		Host.Run(1);
+		Assert.Single(GameObject.FindGameObjectsWithTag("Shop"));
+		Assert.Equal(-40, Camera.main.transform.position.y, 2);
+		Tap("ball2");
+		Assert.Equal(15, PlayerPrefs.GetInt("GemCount", 0));
+		Color bought = Host.Find("ball1").GetComponent<ShopItem>().ballColor;
+		Tap("ball1");
+		Tap("back");
+		Host.Run(1.2f);
+		Assert.Equal("5 x ", Text("gems"));
+		Assert.Equal(bought, gc.ballSprite.color);
+		Assert.Null(GameObject.FindGameObjectWithTag("Shop"));
+	}
+
+	[Fact]
+	public void NoAdsTakesEffectOnlyWhenThePurchaseIsPaid() {
+		Launch();
+		Tap("noads");
+		Assert.Equal(1, Count("billing: purchase of pro_version not paid"));
+		Assert.Equal(0, PlayerPrefs.GetInt("IsPro", 0));
+		Assert.NotEqual("pro", gc.menuMainBtns[0].sprite.name);
+		SA_Singleton<UM_InAppPurchaseManager>.instance.nextPurchasePaid = true;
+		Tap("noads");
+		Assert.Equal(1, PlayerPrefs.GetInt("IsPro", 0));
+		Assert.Equal("pro", gc.menuMainBtns[0].sprite.name);
+		Assert.Equal(1, Count("banner destroyed"));
+		Tap("play");
+		Die();
+		Assert.Equal(0, Count("banner shown"));
+	}
+
+	[Fact]
+	public void AnOwnedProNeedsNoPurchaseAndASavedProStartsWithoutAds() {
+		Launch();
+		SA_Singleton<UM_InAppPurchaseManager>.instance.owned.Add("pro_version");
+		Tap("noads");
+		Assert.Equal(0, Count("billing: purchase"));
+		Assert.Equal(1, PlayerPrefs.GetInt("IsPro", 0));
+		Launch(() => PlayerPrefs.SetInt("IsPro", 1));
+		Assert.Equal(0, Count("ads: started"));
+		Assert.Equal("pro", gc.menuMainBtns[0].sprite.name);
+	}
+
+	[Fact]
+	public void ShareSendsTheScoreWithTheStoreLink() {
+		Launch();
+		Tap("play");
+		Play(3);
+		Die();
+		Tap("share");
+		Assert.Equal(1, Count(Language.Get("SHARE_TEXT1") + " 1 " + Language.Get("SHARE_TEXT0") + " https://play.google.com/store/apps/details"));
+	}
+
+	[Fact]
+	public void TheBackKeyQuitsOnlyWhenPressedTwiceWithinTwoSeconds() {
+		Launch();
+		Host.PressKey(KeyCode.Escape);
+		Host.Run(2.1f);
+		Host.PressKey(KeyCode.Escape);
+		Assert.Equal(2, Count("toast: Press again to quit"));
+		Assert.False(Host.quit);
+		Host.Run(1);
+		Host.PressKey(KeyCode.Escape);
+		Assert.True(Host.quit);
+	}
+
+	[Fact]
+	public void TheRatePromptSkipsThatGameOversAdsAndStopsOnceRatedOrDeclined() {
+		Launch();
+		HighScoreGame();
+		Assert.Equal(1, Count("banner shown"));
+		MobileNativeRateUs.open.Answer(MNDialogResult.REMIND);
+		Restart();
+		HighScoreGame();
+		MobileNativeRateUs.open.Answer(MNDialogResult.DECLINED);
+		Restart();
+		HighScoreGame();
+		Assert.Null(MobileNativeRateUs.open);
+		PlayerPrefs.SetInt("ShowPopup", 1);
+		Restart();
+		HighScoreGame();
+		MobileNativeRateUs.open.Answer(MNDialogResult.RATED);
+		Restart();
+		HighScoreGame();
+		Assert.Null(MobileNativeRateUs.open);
+		Assert.Equal(1, Count("open https://play.google.com/store/apps/details"));
+	}
+
+	[Fact]
+	public void MenuButtonsShrinkWhilePressedAndGrowBackBeforeTheyAct() {
+		Launch();
+		GameObject shop = Host.Find("shop");
+		shop.SendMessage("OnMouseDown");
+		Host.Run(0.2f);
+		Assert.Equal(0.85f, shop.transform.localScale.x, 3);
+		Assert.Null(GameObject.FindGameObjectWithTag("Shop"));
+		shop.SendMessage("OnMouseUpAsButton");
+		Host.Run(0.2f);
+		Assert.Equal(1, shop.transform.localScale.x, 3);
+		Assert.NotNull(GameObject.FindGameObjectWithTag("Shop"));
 	}
 }
