@@ -25,7 +25,8 @@ public static class Program {
 					else Host.Tap(target);
 					break;
 				case "wait":
-					Host.Run(float.Parse(argument ?? "1", CultureInfo.InvariantCulture));
+					if(float.TryParse(argument, NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds)) Host.Run(seconds);
+					else Console.WriteLine("wait takes seconds, such as wait 1.5");
 					break;
 				case "back":
 					Host.PressKey(KeyCode.Escape);
