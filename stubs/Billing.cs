@@ -54,7 +54,6 @@ public class UM_InAppPurchaseManager {
 	public void Init() {
 		UM_BillingConnectionResult result = new UM_BillingConnectionResult { isSuccess = true };
 		Host.Log("billing: connected");
-		OnBillingConnectFinishedAction?.Invoke(result);
 		listeners.GetValueOrDefault("on_billing_connect_finished")?.Invoke(new CEvent(result));
 	}
 
@@ -65,7 +64,6 @@ public class UM_InAppPurchaseManager {
 		if(nextPurchasePaid) owned.Add(id);
 		nextPurchasePaid = false;
 		Host.Log("billing: purchase of " + id + (result.isSuccess ? " paid" : " not paid"));
-		OnPurchaseFlowFinishedAction?.Invoke(result);
 		listeners.GetValueOrDefault("on_purchase_flow_finished")?.Invoke(new CEvent(result));
 	}
 }
