@@ -615,6 +615,8 @@ public partial class GameController : MonoBehaviour {
 		} else if(Application.platform == RuntimePlatform.Android) {
 			UM_ShareUtility.ShareMedia("Triple Jump", Language.Get("SHARE_TEXT1") + " " + tempScore.ToString() + " " + Language.Get("SHARE_TEXT0") + " https://play.google.com/store/apps/details?id=com.telbetor.triplejump", tex);
 		}
+		// The share has taken the image, so the capture's texture memory is freed.
+		Destroy(tex);
 		yield return 0;
 	}
 	

@@ -48,7 +48,8 @@ namespace UnityEngine {
 		}
 
 		public static void Destroy(Object obj) {
-			((GameObject)obj).Remove();
+			if(obj is GameObject go) go.Remove();
+			else Host.Log(obj.GetType().Name + " destroyed");
 		}
 
 		internal Object Clone() => (Object)MemberwiseClone();

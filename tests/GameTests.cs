@@ -380,6 +380,7 @@ public class GameTests {
 		Die();
 		Tap("share");
 		Assert.Equal(1, Count(Language.Get("SHARE_TEXT1") + " 1 " + Language.Get("SHARE_TEXT0") + " https://play.google.com/store/apps/details"));
+		Assert.Equal(1, Count("Texture2D destroyed"));
 	}
 
 	[Fact]
