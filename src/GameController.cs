@@ -375,13 +375,13 @@ public partial class GameController : MonoBehaviour {
 		StartCoroutine("FadeMenuBtnsIn");
 		playerBall.RestartGame();
 		// Pooled obstacles and coins go back to MainPool rather than being destroyed.
-		GameObject[] resizer = GameObject.FindGameObjectsWithTag("ObstacleContainer");
-		for(int i = 0; i < resizer.Length; i++) {
-			PoolManager.Pools["MainPool"].Despawn(resizer[i].transform);
+		GameObject[] containers = GameObject.FindGameObjectsWithTag("ObstacleContainer");
+		for(int i = 0; i < containers.Length; i++) {
+			PoolManager.Pools["MainPool"].Despawn(containers[i].transform);
 		}
-		resizer = GameObject.FindGameObjectsWithTag("CoinContainer");
-		for(int i = 0; i < resizer.Length; i++) {
-			PoolManager.Pools["MainPool"].Despawn(resizer[i].transform);
+		containers = GameObject.FindGameObjectsWithTag("CoinContainer");
+		for(int i = 0; i < containers.Length; i++) {
+			PoolManager.Pools["MainPool"].Despawn(containers[i].transform);
 		}
 		if(GameObject.FindGameObjectWithTag("NewHighScoreLabel") != null) {
 			PoolManager.Pools["MainPool"].Despawn(GameObject.FindGameObjectWithTag("NewHighScoreLabel").transform);
